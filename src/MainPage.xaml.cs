@@ -1,0 +1,221 @@
+using Android.OS;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls.PlatformConfiguration;
+using Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Networking;
+using Mopups.Pages;
+using Mopups.Services;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using PACE.Views;
+using Plugin.LatestVersion;
+using System.Diagnostics.Metrics;
+using Microsoft.Maui.Platform;
+using static Microsoft.Maui.ApplicationModel.Permissions;
+using Android.Webkit;
+
+
+namespace PACE;
+
+public partial class MainPage : ContentPage
+{
+	int count = 0;
+    private string currentNavigatedUrl = "";
+    List<string> history = new List<string>();
+
+    private string currentUrl = "";
+
+    public MainPage()
+	{
+		InitializeComponent();
+        var connectivity = Connectivity.Current;
+        CheckInternetConnectivity();
+        
+    }
+   
+
+    /// <summary>
+    /// Runs from the constructor without being awaited, so the page finishes building before any
+    /// popup appears. The handler is attached after the first check, so a change during that check
+    /// is not seen.
+    /// </summary>
+    private async void CheckInternetConnectivity()
+    {
+        if (Connectivity.Current.NetworkAccess == NetworkAccess.Internet)
+        {
+            this.LoadWebView();
+
+        }
+        else
+        {
+            await MopupService.Instance.PushAsync(new ModelPopup("Internet", "No Internet connection."), true);
+        }
+        Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
+    }
+
+    /// <summary>
+    /// Each time the network comes back the login page is loaded again and another Navigating
+    /// handler is attached.
+    /// </summary>
+    async void Connectivity_ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
+    {
+        if (e.NetworkAccess == NetworkAccess.Internet)
+        {
+            this.LoadWebView();
+        }
+        else
+        {
+            await MopupService.Instance.PushAsync(new ModelPopup("Internet", "Internet connection lost."), true);
+        }
+    }
+
+    private async Task LoadWebView()
+    {
+        
+        string url = Path.Combine(new string[] { "https://lms-portal.example", "login-mob.php" });
+        webViewBrowser.Source = new UrlWebViewSource { Url = url };
+        // Every call adds one more handler, so after a reconnect each navigation runs this handler
+        // once per earlier load.
+        webViewBrowser.Navigating +=  WebViewPage_Navigated;
+    }
+
+    /// <summary>
+    /// Runs before each navigation. Offline navigations are cancelled, and the login and sign-up
+    /// pages are kept out of history.
+    /// </summary>
+    private void WebViewPage_Navigated(object sender, WebNavigatingEventArgs e)
+    {
+        if (Connectivity.Current.NetworkAccess != NetworkAccess.Internet)
+        {
+            // Cancel the navigation and show an alert
+            e.Cancel = true;
+            // The popup is pushed through the main thread, and the handler returns at once without
+            // waiting for it.
+            MainThread.BeginInvokeOnMainThread(async () =>
+            {
+                await MopupService.Instance.PushAsync(new ModelPopup("Internet", "No Internet connection."), true);
+            });
+            return;
+        }
+        currentUrl = e.Url ?? "";
+        if (!(currentUrl.Contains("login-mob.php") || currentUrl.Contains("sign-up.html")))
+        {
+            history.Add(currentUrl);
+        }
+    }
+
+    /// <summary>
+    /// Returning true keeps the page open. Login swallows Back, a dashboard or market-watch page
+    /// asks to exit, and any other page with web history goes back.
+    /// </summary>
+    protected override bool OnBackButtonPressed()
+    {
+        string c_url = currentUrl;
+        if (c_url.Contains("login-mob.php"))
+        {
+            return true;
+        }else if (c_url.Contains("dashboard"))
+        {
+           
+            Device.BeginInvokeOnMainThread(async () =>
+            { 
+                bool answer = await DisplayAlert(null, "Are you sure you want to exit?", "Yes", "No");
+                if (answer)
+                {
+                    // Kills the whole process, not just the page, when the user confirms.
+                    Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
+
+                }
+            });
+            return true;
+        }
+        
+        else if (webViewBrowser.CanGoBack)
+        {
+            if (history.Count != 0)
+            {
+                var loadedUrl = history[history.Count - 1];
+                    
+                // Reads the entry before last without using it.
+                if (history.Count>1)
+                {
+                    var beforeUrl = history[history.Count - 2];
+
+                }
+                if (loadedUrl.Contains("/market-watch.html"))
+                {
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        bool answer = await DisplayAlert(null, "Are you sure you want to exit?", "Yes", "No");
+                        if (answer)
+                        {
+                            Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
+
+                        }
+                    });
+                    return true;
+                }
+                else
+                {
+                    webViewBrowser.GoBack();
+
+                    return true;
+                }
+                
+            }
+            webViewBrowser.GoBack();
+            return true;
+        }
+        
+        return base.OnBackButtonPressed();
+    }
+
+    protected override void  OnAppearing()
+    {
+       
+        base.OnAppearing();
+
+    }
+
+    /// <summary>
+    /// Compares the build number with the server's VersionCode. A build string that is not a
+    /// number, or a missing token, throws inside an async void.
+    /// </summary>
+    public async void verTest()
+    {
+        VersionTracking.Track();
+        var versionTrackCurrnet = VersionTracking.CurrentVersion;
+        string versionTrackBuild = VersionTracking.CurrentBuild;
+        int Currentapp = Convert.ToInt32(versionTrackBuild);
+
+        string url = "https://app-updates.example/server/version-control.php";
+        var client = new HttpClient();
+        var raw = await client.GetStringAsync(url);
+
+        var result = JObject.Parse(raw);
+        int latestVersionCode = Convert.ToInt32(result.SelectToken("VersionCode").ToString());
+
+        if (Currentapp< latestVersionCode)
+        {
+
+            // The accept button reads "Cancel", so true means the user chose Cancel and false
+            // means Update.
+            var answer = await DisplayAlert("New Version Available", "Please update app to new version continue working", "Cancel", "Update");
+            if (answer)
+            {
+                System.Diagnostics.Process.GetCurrentProcess().CloseMainWindow();
+            }
+            if (!answer)
+            {
+                await CrossLatestVersion.Current.OpenAppInStore();
+                System.Diagnostics.Process.GetCurrentProcess().CloseMainWindow();
+            }
+
+        }
+
+      
+    }
+
+
+}

@@ -1,0 +1,12 @@
+namespace PACE
+{
+	/// <summary>
+	/// Exposes the generated resource constants under the app namespace.
+	/// </summary>
+	public class Resource : _Microsoft.Android.Resource.Designer.ResourceConstant
+	{
+		public Resource ()
+		{
+		}
+	}
+}
