@@ -189,7 +189,7 @@ public partial class MainPage : ContentPage
         string versionTrackBuild = VersionTracking.CurrentBuild;
         int Currentapp = Convert.ToInt32(versionTrackBuild);
 
-        string url = "https://app-updates.example/server/version-control.php";
+        string url = Environment.GetEnvironmentVariable("PACE_VERSION_URL") ?? "https://app-updates.example/server/version-control.php";
         var client = new HttpClient();
         var raw = await client.GetStringAsync(url);
 
