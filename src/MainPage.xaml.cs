@@ -37,11 +37,12 @@ public partial class MainPage : ContentPage
 
     /// <summary>
     /// Runs from the constructor without being awaited, so the page finishes building before any
-    /// popup appears. The handler is attached after the first check, so a change during that check
-    /// is not seen.
+    /// popup appears. The handler is attached before the first check, so a change during that check
+    /// is seen.
     /// </summary>
     private async void CheckInternetConnectivity()
     {
+        Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
         if (Connectivity.Current.NetworkAccess == NetworkAccess.Internet)
         {
             this.LoadWebView();
@@ -51,12 +52,10 @@ public partial class MainPage : ContentPage
         {
             await MopupService.Instance.PushAsync(new ModelPopup("Internet", "No Internet connection."), true);
         }
-        Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
     }
 
     /// <summary>
-    /// Each time the network comes back the login page is loaded again and another Navigating
-    /// handler is attached.
+    /// Each time the network comes back the login page is loaded again.
     /// </summary>
     async void Connectivity_ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
     {
@@ -74,10 +73,10 @@ public partial class MainPage : ContentPage
     {
         
         string url = Path.Combine(new string[] { "https://lms-portal.example", "login-mob.php" });
-        webViewBrowser.Source = new UrlWebViewSource { Url = url };
-        // Every call adds one more handler, so after a reconnect each navigation runs this handler
-        // once per earlier load.
+        // The handler is attached once, however often the page is loaded, and before the load starts.
+        webViewBrowser.Navigating -=  WebViewPage_Navigated;
         webViewBrowser.Navigating +=  WebViewPage_Navigated;
+        webViewBrowser.Source = new UrlWebViewSource { Url = url };
     }
 
     /// <summary>

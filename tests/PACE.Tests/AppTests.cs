@@ -29,7 +29,7 @@ public class AppTests
 	}
 
 	[Fact]
-	public void OfflineStartShowsTheRedPopupOkClosesItAndBackLeaves()
+	public void OfflineStartShowsTheRedPopupOkClosesItAndBackLeavesUntilTheLoginPageLoads()
 	{
 		var phone = Start(false);
 		Assert.Null(phone.Url);
@@ -38,6 +38,8 @@ public class AppTests
 		Assert.True(phone.Tap("Ok"));
 		Assert.Null(phone.Popup);
 		Assert.False(phone.Back());
+		phone.SetOnline(true);
+		Assert.True(phone.Back());
 	}
 
 	[Fact]
@@ -50,6 +52,20 @@ public class AppTests
 		phone.Tap("Ok");
 		phone.SetOnline(true);
 		Assert.Equal(Login, phone.Url);
+	}
+
+	[Fact]
+	public void AfterAReconnectAnOfflineLinkPushesOnePopup()
+	{
+		var phone = Start(true);
+		phone.SetOnline(false);
+		phone.Tap("Ok");
+		phone.SetOnline(true);
+		phone.SetOnline(false);
+		phone.Tap("Ok");
+		phone.Open(Portal + "dashboard.html");
+		Assert.True(phone.Tap("Ok"));
+		Assert.Null(phone.Popup);
 	}
 
 	[Fact]
