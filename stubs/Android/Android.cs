@@ -39,6 +39,7 @@ namespace Android.Runtime
 	public enum JniHandleOwnership { DoNotTransfer }
 }
 
+// The app's files only name these two namespaces in usings; each holds a placeholder.
 namespace Android.Webkit
 {
 	class WebViewEngine { }
