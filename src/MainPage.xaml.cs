@@ -179,7 +179,7 @@ public partial class MainPage : ContentPage
 
     /// <summary>
     /// Compares the build number with the server's VersionCode. A build string that is not a
-    /// number, or a missing token, throws inside an async void.
+    /// number throws inside an async void; an unreachable server or a bad reply asks nothing.
     /// </summary>
     public async void verTest()
     {
@@ -190,10 +190,18 @@ public partial class MainPage : ContentPage
 
         string url = Environment.GetEnvironmentVariable("PACE_VERSION_URL") ?? "https://app-updates.example/server/version-control.php";
         var client = new HttpClient();
-        var raw = await client.GetStringAsync(url);
+        int latestVersionCode;
+        try
+        {
+            var raw = await client.GetStringAsync(url);
 
-        var result = JObject.Parse(raw);
-        int latestVersionCode = Convert.ToInt32(result.SelectToken("VersionCode").ToString());
+            var result = JObject.Parse(raw);
+            latestVersionCode = Convert.ToInt32(result.SelectToken("VersionCode").ToString());
+        }
+        catch (Exception)
+        {
+            return;
+        }
 
         if (Currentapp< latestVersionCode)
         {
@@ -203,12 +211,12 @@ public partial class MainPage : ContentPage
             var answer = await DisplayAlert("New Version Available", "Please update app to new version continue working", "Cancel", "Update");
             if (answer)
             {
-                System.Diagnostics.Process.GetCurrentProcess().CloseMainWindow();
+                App.Current.Quit();
             }
             if (!answer)
             {
                 await CrossLatestVersion.Current.OpenAppInStore();
-                System.Diagnostics.Process.GetCurrentProcess().CloseMainWindow();
+                App.Current.Quit();
             }
 
         }

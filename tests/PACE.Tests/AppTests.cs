@@ -117,10 +117,11 @@ public class AppTests
 	}
 
 	[Fact]
-	public async Task AnEqualVersionCodeAsksNothing()
+	public async Task AnEqualVersionCodeOrAnUnreachableServerAsksNothing()
 	{
-		using var server = VersionServer.Start(5082, 1);
 		var phone = Start(true);
+		using (VersionServer.Start(5082, 1))
+			await VerTest(phone, 5082);
 		await VerTest(phone, 5082);
 		Assert.Null(phone.Alert);
 	}
@@ -142,6 +143,13 @@ public class AppTests
 	{
 		public TaskCompletionSource Completed { get; } = new();
 
-		public override void OperationCompleted() => Completed.SetResult();
+		public override void OperationCompleted() => Completed.TrySetResult();
+
+		/// <summary>Runs the work at once; an exception that leaves verTest fails the task.</summary>
+		public override void Post(SendOrPostCallback d, object state)
+		{
+			try { d(state); }
+			catch (Exception e) { Completed.TrySetException(e); }
+		}
 	}
 }
