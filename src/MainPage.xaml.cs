@@ -74,8 +74,8 @@ public partial class MainPage : ContentPage
         
         string url = Path.Combine(new string[] { "https://lms-portal.example", "login-mob.php" });
         // The handler is attached once, however often the page is loaded, and before the load starts.
-        webViewBrowser.Navigating -=  WebViewPage_Navigated;
-        webViewBrowser.Navigating +=  WebViewPage_Navigated;
+        webViewBrowser.Navigating -=  WebViewPage_Navigating;
+        webViewBrowser.Navigating +=  WebViewPage_Navigating;
         webViewBrowser.Source = new UrlWebViewSource { Url = url };
     }
 
@@ -83,7 +83,7 @@ public partial class MainPage : ContentPage
     /// Runs before each navigation. Offline navigations are cancelled, and the login and sign-up
     /// pages are kept out of history.
     /// </summary>
-    private void WebViewPage_Navigated(object sender, WebNavigatingEventArgs e)
+    private void WebViewPage_Navigating(object sender, WebNavigatingEventArgs e)
     {
         if (Connectivity.Current.NetworkAccess != NetworkAccess.Internet)
         {
