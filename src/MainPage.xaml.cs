@@ -186,7 +186,7 @@ public partial class MainPage : ContentPage
         VersionTracking.Track();
         var versionTrackCurrnet = VersionTracking.CurrentVersion;
         string versionTrackBuild = VersionTracking.CurrentBuild;
-        int Currentapp = Convert.ToInt32(versionTrackBuild);
+        int currentBuild = Convert.ToInt32(versionTrackBuild);
 
         string url = Environment.GetEnvironmentVariable("PACE_VERSION_URL") ?? "https://app-updates.example/server/version-control.php";
         var client = new HttpClient();
@@ -203,7 +203,7 @@ public partial class MainPage : ContentPage
             return;
         }
 
-        if (Currentapp< latestVersionCode)
+        if (currentBuild< latestVersionCode)
         {
 
             // The accept button reads "Cancel", so true means the user chose Cancel and false
