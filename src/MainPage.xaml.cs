@@ -29,7 +29,6 @@ public partial class MainPage : ContentPage
     public MainPage()
 	{
 		InitializeComponent();
-        var connectivity = Connectivity.Current;
         CheckInternetConnectivity();
         
     }
@@ -72,7 +71,7 @@ public partial class MainPage : ContentPage
     private async Task LoadWebView()
     {
         
-        string url = Path.Combine(new string[] { "https://lms-portal.example", "login-mob.php" });
+        string url = Path.Combine("https://lms-portal.example", "login-mob.php");
         // The handler is attached once, however often the page is loaded, and before the load starts.
         webViewBrowser.Navigating -=  WebViewPage_Navigating;
         webViewBrowser.Navigating +=  WebViewPage_Navigating;
@@ -110,11 +109,10 @@ public partial class MainPage : ContentPage
     /// </summary>
     protected override bool OnBackButtonPressed()
     {
-        string c_url = currentUrl;
-        if (c_url.Contains("login-mob.php"))
+        if (currentUrl.Contains("login-mob.php"))
         {
             return true;
-        }else if (c_url.Contains("dashboard"))
+        }else if (currentUrl.Contains("dashboard"))
         {
            
             Device.BeginInvokeOnMainThread(async () =>
@@ -184,7 +182,6 @@ public partial class MainPage : ContentPage
     public async void verTest()
     {
         VersionTracking.Track();
-        var versionTrackCurrnet = VersionTracking.CurrentVersion;
         string versionTrackBuild = VersionTracking.CurrentBuild;
         int currentBuild = Convert.ToInt32(versionTrackBuild);
 
